@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TCreate_Level : MonoBehaviour {
+
+	void Start () {
+	    
+	}
+
+    void Update () {
+	
+	}
+}
