@@ -47,7 +47,7 @@ public class TSend_Cmd : MonoBehaviour {
     public string JSON_Server_Url {
         get {
             string _url = string.Empty;
-            _url = "https://" + FApp747_Dns + ":15501/";
+            _url = PlayerPrefs.GetString("Server_Url", "https://" + FApp747_Dns + ":15501/");
             return _url;
         }
     }

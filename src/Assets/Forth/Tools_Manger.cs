@@ -63,7 +63,7 @@ public class TTools_Manger : MonoBehaviour {
 
     private IEnumerator OnCoroutine_Get_Words(int _id) {
         FGet_List.Add(_id);
-        string _url = string.Format("http://idiom.wlps.kl.edu.tw/&id={0}", _id);
+        string _url = string.Format(PlayerPrefs.GetString("Idiom_Url", "http://idiom.wlps.kl.edu.tw/&id={0}"), _id);
         WWW www = new WWW(_url);
         yield return www;
         if (www.error == null) {

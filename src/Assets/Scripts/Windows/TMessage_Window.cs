@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using GUIAnimator;
-using SA.Common.Pattern;
 
 public class TMessage_Window:MonoBehaviour {
     [HideInInspector]

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using GUIAnimator;
-using SA.Common.Pattern;
 
 public class TPause_Game_Window:MonoBehaviour {
     private static TPause_Game_Window FInstance;

@@ -150,7 +150,7 @@ public class TStar_Score_Window : MonoBehaviour {
 		case TEventArgs.IDs.Ret_Update_LeaderBoard :
 			string _text = string.Format ( TText_Datas.Instance.Get_Menu_Text(35), TLeaderBoard_Datas.Instance.Total_CC, TLeaderBoard_Datas.Instance.Owner_LeaderBoard_User_Data.Idx+1 );
 			Rank_Image_Text.text = _text;
-			Crosstales.RTVoice.Speaker.SpeakNative (_text, Crosstales.RTVoice.Speaker.VoiceForCulture (TGameData.Instance.LanguageFolder == "zh-CN" ? "zh-CN" : "zh-TW"), 1.0f, THelper.Sound_Volume);
+			Crosstales.RTVoice.Speaker.SpeakNative (_text, Crosstales.RTVoice.Speaker.VoiceForCulture (TGameData.Instance.LanguageFolder == "zh_CN" ? "zh-CN" : "zh-TW"), 1.0f, THelper.Sound_Volume);
 			
 			FButton_Delay_Time = DISP_DELAY_TIME;
 			break;

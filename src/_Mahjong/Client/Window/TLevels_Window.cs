@@ -212,7 +212,7 @@ public class TLevels_Window : MonoBehaviour
     private void Update_Language()
     {
         Rank_Image_Text.text = string.Format(TText_Datas.Instance.Get_Menu_Text(22), 
-            (TLeaderBoard_Datas.Instance.Owner_LeaderBoard_User_Data != null) ? THelper.Print_Rank(TLeaderBoard_Datas.Instance.Owner_LeaderBoard_User_Data.Idx) : "--",
+            (TLeaderBoard_Datas.Instance.Owner_LeaderBoard_User_Data != null) ? THelper.Print_Rank(TLeaderBoard_Datas.Instance.Owner_LeaderBoard_User_Data.Idx, false) : "--",
             TLeaderBoard_Datas.Instance.Total_CC);
         Instance.Hints_Button_Text.text = string.Format("{0}", TUsers.Instance.Hints);
         Rank_Image.rectTransform.sizeDelta = new Vector2(Rank_Image_Text.preferredWidth, 40.0f);
