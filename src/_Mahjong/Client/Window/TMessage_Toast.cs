@@ -267,6 +267,11 @@ public class TMessage_Toast : MonoBehaviour
 		{
 			FFinish_callback();
 		}
+		if (FToast_Queue != null && FToast_Queue.Count > 0)
+		{
+			TToast_Data _data = FToast_Queue.Dequeue();
+			Show(_data.Message, _data.Finish_callback, _data.Display_time);
+		}
 	}
 
     private void FaderColor(float _t)
