@@ -153,10 +153,19 @@ namespace UnityEngine {
                 return Player.FFrame > FFrame;
             }
         }
+        // An exception ends the coroutine and is logged, as in Unity.
         internal void Step() {
             while (FStack.Count > 0) {
                 IEnumerator vo = FStack.Peek();
-                if (!vo.MoveNext()) {
+                bool voNext;
+                try {
+                    voNext = vo.MoveNext();
+                } catch (Exception e) {
+                    Debug.LogError(e);
+                    FStack.Clear();
+                    break;
+                }
+                if (!voNext) {
                     FStack.Pop();
                     continue;
                 }
