@@ -135,7 +135,7 @@ public class TTitle_Tests : TGame_Test {
         Frames(1, 65.5f);
         TPause_Game_Window.Instance.Show(null, null, null);
         Assert.Equal(new[] { "01:05<size=24>.50</size>", "尚無紀錄" }, new[] { Shown("Play_Time_Text"), Shown("You_Time_Text") });
-        Assert.Equal(new[] { "StarA_0", "StarA_1" }, TScenes.Screen().Count == 0 ? null : new[] { 0, 1, 2 }.Select(i => TScenes.Find<Image>("StarA_" + i)).Where(i => i != null).Select(i => i.name));
+        Assert.Equal(new[] { true, true, false }, new[] { 0, 1, 2 }.Select(i => TScenes.Find<Image>("StarA_" + i) != null));
         Assert.Null(TScenes.Find<Image>("StarB_0"));
         Wait_Event(TEventArgs.IDs.Ret_Update_LeaderBoard, () => TTitle_Client.Instance.Req_Update_LeaderBoard(1, 2, 75.5f));
         Wait_Event(TEventArgs.IDs.Ret_Title_Data, () => TTitle_Client.Instance.Req_Title_Data());
