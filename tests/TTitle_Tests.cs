@@ -128,21 +128,36 @@ public class TTitle_Tests : TGame_Test {
     }
 
     [Fact]
-    public void Pause_window_shows_the_play_time_best_time_and_stars() {
+    public void Escape_in_play_pauses_the_time_continue_goes_on_retry_restarts_and_back_returns_to_the_levels() {
         Title();
-        TPlay_Game_Window.Instance.Level = 1;
-        TPlay_Game_Window.Instance.Show();
+        Wait_Event(TEventArgs.IDs.Ret_Play_Game, () => Click("Level_Data_Group0"));
+        Assert.False(TLevels_Window.Is_Active);
         Frames(1, 65.5f);
-        TPause_Game_Window.Instance.Show(null, null, null);
-        Assert.Equal(new[] { "01:05<size=24>.50</size>", "尚無紀錄" }, new[] { Shown("Play_Time_Text"), Shown("You_Time_Text") });
+        float voTime = TPlay_Game_Window.Instance.Play_Time;
+        Player.Press(KeyCode.Escape);
+        Frames(30);
+        Assert.Equal(voTime, TPlay_Game_Window.Instance.Play_Time);
+        Assert.Equal(new[] { "01:05<size=24>.53</size>", "尚無紀錄" }, new[] { Shown("Play_Time_Text"), Shown("You_Time_Text") });
         Assert.Equal(new[] { true, true, false }, new[] { 0, 1, 2 }.Select(i => TScenes.Find<Image>("StarA_" + i) != null));
         Assert.Null(TScenes.Find<Image>("StarB_0"));
-        Wait_Event(TEventArgs.IDs.Ret_Update_LeaderBoard, () => TTitle_Client.Instance.Req_Update_LeaderBoard(1, 2, 75.5f));
-        Wait_Event(TEventArgs.IDs.Ret_Title_Data, () => TTitle_Client.Instance.Req_Title_Data());
         Player.Press(KeyCode.Escape);
         Frames(1);
-        Assert.False(TPause_Game_Window.Is_Active);
-        TPause_Game_Window.Instance.Show(null, null, null);
+        Assert.False(TPause_Game_Window.Is_Active || TMessage_Window.Is_Active);
+        Player.Press(KeyCode.Escape);
+        Frames(1);
+        Assert.True(TPause_Game_Window.Is_Active);
+        Click("Retry_Button");
+        Assert.Equal(0f, TPlay_Game_Window.Instance.Play_Time);
+        Player.Press(KeyCode.Escape);
+        Frames(1);
+        Click("Back_Button");
+        Frames(1);
+        Assert.True(TLevels_Window.Is_Active && !TPlay_Game_Window.Is_Active && !TPause_Game_Window.Is_Active && !TMessage_Window.Is_Active);
+        Wait_Event(TEventArgs.IDs.Ret_Update_LeaderBoard, () => TTitle_Client.Instance.Req_Update_LeaderBoard(1, 2, 75.5f));
+        Wait_Event(TEventArgs.IDs.Ret_Title_Data, () => TTitle_Client.Instance.Req_Title_Data());
+        Wait_Event(TEventArgs.IDs.Ret_Play_Game, () => Click("Level_Data_Group0"));
+        Player.Press(KeyCode.Escape);
+        Frames(1);
         Assert.Equal("01:15<size=24>.50</size>", Shown("You_Time_Text"));
         Assert.Equal(new[] { true, true, false }, new[] { 0, 1, 2 }.Select(i => TScenes.Find<Image>("StarB_" + i) != null));
     }

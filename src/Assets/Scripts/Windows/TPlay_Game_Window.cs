@@ -62,7 +62,18 @@ public class TPlay_Game_Window:MonoBehaviour {
         FInstance=null;
     }
 
+    /// <summary> 暫停視窗開著時時間停止; Escape 開暫停視窗(返回: 回到關卡, 重玩: 時間歸零, 繼續: 暫停視窗自己關閉) </summary>
     void Update() {
+        if(TPause_Game_Window.Is_Active) {
+            return;
+        }
+        if(Input.GetKeyDown(KeyCode.Escape) && !TStar_Score_Window.Is_Active) {
+            TPause_Game_Window.Instance.Show(delegate {
+                Off();
+                TLevels_Window.Instance.Show();
+            }, Show, null);
+            return;
+        }
         FPlay_Time+=Time.deltaTime;
     }
 

@@ -204,6 +204,7 @@ public class TTitle_Manger : MonoBehaviour {
                 break;
             case TEventArgs.IDs.Ret_Play_Game:
                 TBusy_Window.Instance.Hide();
+                TLevels_Window.Instance.Hide();
                 TPlay_Game_Window.Instance.Show();
                 break;
         }
