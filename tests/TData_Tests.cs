@@ -17,6 +17,12 @@ public class TData_Tests : TGame_Test {
     }
 
     [Fact]
+    public void Clamp_angle_wraps_a_negative_angle_into_0_to_360() {
+        Assert.Equal(330f, THelper.ClampAngle(-30));
+        Assert.Equal(320f, THelper.ClampAngle(-400));
+    }
+
+    [Fact]
     public void Save_file_keeps_doors_mask_and_map_until_it_is_cleared() {
         TUsers.Instance.Owner.Id = 4242;
         TGameData vo = TGameData.Instance;

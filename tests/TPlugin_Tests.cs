@@ -57,7 +57,7 @@ public class TPlugin_Tests : TGame_Test {
     }
 
     [Fact]
-    public void Options_music_button_turns_the_music_volume_off_and_on() {
+    public void Options_music_button_turns_the_music_volume_off_and_on_and_sounds_play_at_the_sound_slider_volume() {
         Title();
         Click("Options_Button");
         Until(() => TOptions_Window.Is_Active, "the options window");
@@ -67,6 +67,11 @@ public class TPlugin_Tests : TGame_Test {
         Click("Music_Button");
         Assert.EndsWith("MusicManager: volume 1", Log.ToString().Trim());
         Assert.Null(TScenes.Find<Image>("Music_Disabled_Image"));
+        TOptions_Window.Instance.Press_AudioClip = new AudioClip { name = "Press" };
+        TScenes.Find<Slider>("Sound_Slider").value = 0.5f;
+        Click("zh_TW_Button");
+        TScenes.Find<Slider>("Sound_Slider").value = 1;
+        Assert.Contains("AudioSource.PlayOneShot Press 0.5", Log.ToString());
     }
 
     [Fact]

@@ -131,7 +131,7 @@ public class THelper
     public static string Print_DateTime_Hour(int time)
     {
         DateTime _date_time = UnixTimeStampToDateTime(time);
-        string _s = _date_time.ToString("yyyy-MM-dd hh:mm:ss");
+        string _s = _date_time.ToString("yyyy-MM-dd HH:mm:ss");
 
         return _s;
     }
@@ -220,7 +220,7 @@ public class THelper
     /// (A Twitter kind of thing)
     /// </summary>
     /// <param name="date">DateTime to make readable</param>
-    /// <returns>Human Readable date (yyyy-MM-dd hh:mm:ss if 3 days or more, otherwise relative time).</returns>
+    /// <returns>Human Readable date (yyyy-MM-dd HH:mm:ss if 3 days or more, otherwise relative time).</returns>
     public static string Print_DateTime(DateTime date)
     {
         const int MINUTE = 60;
@@ -249,7 +249,7 @@ public class THelper
         if (seconds < 3 * DAY)
             return span.Days + " days ago";
 
-        return date.ToString("yyyy-MM-dd hh:mm:ss");
+        return date.ToString("yyyy-MM-dd HH:mm:ss");
     }
     #endregion Print_DateTime
 
@@ -370,7 +370,7 @@ public class THelper
         }
         set
         {
-            if (mGlobalVolume != value)
+            if (!mLoaded || mGlobalVolume != value)
             {
                 mLoaded = true;
                 mGlobalVolume = value;
@@ -462,7 +462,7 @@ public class THelper
     //Play a sound by clip
 	public static AudioSource PlaySound(AudioClip clip)
 	{
-		return PlaySound(clip, Sound_Volume);
+		return PlaySound(clip, 1f);
 	}
 
 	// Play a sound by clip with a volume
@@ -940,7 +940,7 @@ public class THelper
 				break;
 			default:
                 if (_th_flag)
-                    _s = String.Format("{0}th", _rank + 1);
+                    _s = String.Format("{0}{1}", _rank + 1, ((_rank + 1) % 100 / 10 != 1 && (_rank + 1) % 10 >= 1 && (_rank + 1) % 10 <= 3) ? new[] { "st", "nd", "rd" }[(_rank + 1) % 10 - 1] : "th");
                 else 
                     _s = String.Format("#{0}", _rank + 1);
 				break;
@@ -960,7 +960,7 @@ public class THelper
     public static float ClampAngle(float angle)
     {
         if (angle < 0)
-            return angle + 360 * (int)((angle / 360) + 1);
+            return angle + 360 * ((int)(-angle / 360) + 1);
         else if (angle > 360)
             return angle - 360 * (int)(angle / 360);
         return angle;
