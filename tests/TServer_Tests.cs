@@ -107,13 +107,26 @@ public class TServer_Tests : TGame_Test {
 
         vo.GetComponent<TProFile_Image>().Show(Url + "image/0/1.jpg");
         Until(() => vo.sprite == null, "its own sprite back");
+
+        // A download that is still on its way when the image is emptied does not come back into it.
+        vo.GetComponent<TProFile_Image>().Show(voUrl + "?v=2");
+        Frames(1);
+        vo.GetComponent<TProFile_Image>().Empty();
+        WWW voSame = new WWW(voUrl + "?v=2");
+        Until(() => voSame.isDone, "the same download");
+        System.Threading.Thread.Sleep(100);
+        Frames(2);
+        Assert.Null(vo.sprite);
     }
 
     [Fact]
-    public void Unknown_service_unreachable_server_and_an_error_status_end_in_disconnect() {
+    public void Unknown_service_unreadable_reply_unreachable_server_and_an_error_status_end_in_disconnect() {
         Login();
         Assert.False(new GameObject().AddComponent<TSend_Cmd>().OnRcv_Cmd(Ionic.Zlib.ZlibStream.CompressString(
             "{\"Cmd_Id\":\"No_Service\",\"Job_Id\":\"TRet_Login\",\"Cmd\":{}}")));
+        foreach (byte[] vo in new[] { new byte[0], System.Text.Encoding.UTF8.GetBytes("OK"), Ionic.Zlib.ZlibStream.CompressString("{\"Job_Id\":\"TRet_Login\",\"Cmd\":{}}") }) {
+            Assert.False(new GameObject().AddComponent<TSend_Cmd>().OnRcv_Cmd(vo));
+        }
         foreach (string voUrl in new[] { "http://127.0.0.1:1/", Url + "no_such_page" }) {
             PlayerPrefs.SetString("Server_Url", voUrl);
             Wait_Event(TEventArgs.IDs.Ret_Disconnect, () => TTitle_Client.Instance.Req_Use_Hint());

@@ -89,10 +89,15 @@ public class TSend_Cmd : MonoBehaviour {
         public object Cmd;
     }
     public bool OnRcv_Cmd(byte[] bytes) {
-        string _json_str = ZlibStream.UncompressString(bytes);
+        string _json_str = string.Empty;
         TWWW_Data _data = null;
-        _data = SimpleJson.SimpleJson.DeserializeObject<TWWW_Data>(_json_str);
-        if ((_data != null) && (_data.Cmd != null)) {
+        try {
+            _json_str = ZlibStream.UncompressString(bytes);
+            _data = SimpleJson.SimpleJson.DeserializeObject<TWWW_Data>(_json_str);
+        }
+        catch {
+        }
+        if ((_data != null) && (_data.Cmd != null) && (_data.Cmd_Id != null)) {
             TOnCmdEvent_Func _func = null;
             if (FOnCmdEvent_Dict.TryGetValue(_data.Cmd_Id, out _func)) {
                 TEventArgs _e = _func(_data.Job_Id, _data.Cmd.ToString());

@@ -128,6 +128,9 @@ namespace UnityEngine {
             vo.Step();
             return vo;
         }
+        public void StopAllCoroutines() {
+            FRoutines.Clear();
+        }
     }
 
     public class YieldInstruction {

@@ -167,7 +167,7 @@ public class TClient
 	{
 		string 	key = THelper.MD5Hash(_url);
 		Sprite	spr	= Get_Url_Sprite(_url);
-		if (_spr == null)
+		if (!FUrl_Sprite_Dict.ContainsKey(key))
 		{
 			FUrl_Sprite_Dict.Add(key, _spr);
 		}
@@ -281,7 +281,11 @@ public class TClient
 	private TEventArgs OnRet_Update_ProFile(string _str)
 	{
 		TRet_Update_ProFile	ret		= SimpleJson.SimpleJson.DeserializeObject<TRet_Update_ProFile>(_str);
-		TUser	user			= TUsers.Instance.Decode_Data(ret.User_Data);
+		TUser	user			= (ret != null) ? TUsers.Instance.Decode_Data(ret.User_Data) : null;
+		if (user == null)
+		{
+			return null;
+		}
 		TEventArgs	e = new TEventArgs(TEventArgs.IDs.Ret_Update_ProFile);
 		e.Add("UId", user.Id);
 		return e;

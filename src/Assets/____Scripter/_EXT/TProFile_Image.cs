@@ -35,6 +35,7 @@ public class TProFile_Image : MonoBehaviour {
 	void Update () {
 		if (FUpdate_Flag) {
 			FUpdate_Flag = false;
+			StopAllCoroutines();
 			if (THelper.IsUrl(FImage_Url)) {
 				StartCoroutine(DownloadImage(FImage_Url));
 			}
@@ -88,6 +89,8 @@ public class TProFile_Image : MonoBehaviour {
 				catch
 				{
 					_error = true;
+					Self_Image.sprite = FProFile_Sprite;
+					FFader_Time = 0.125f;
 				}
 			}
 			else
