@@ -55,7 +55,7 @@ public class TEngine_Tests : TGame_Test {
     }
 
     [Fact]
-    public void Flag_image_without_a_flag_for_the_country_keeps_its_sprite() {
+    public void Flag_image_without_a_flag_for_the_country_stays_hidden() {
         Canvas();
         GameObject vo = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Window/Options_Window"));
         TFlag_Image voFlag = THelper.GetChild_Component<TFlag_Image>(vo, "Flag_Image");
@@ -65,7 +65,7 @@ public class TEngine_Tests : TGame_Test {
         voFlag.Country_Code = "ZZ";
         Assert.Equal("zz", voFlag.Country_Code);
         Assert.Same(voSprite, voFlag.GetComponent<Image>().sprite);
-        Assert.True(voFlag.gameObject.activeSelf);
+        Assert.False(voFlag.gameObject.activeSelf);
     }
 
     [Fact]

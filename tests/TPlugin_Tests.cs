@@ -30,7 +30,7 @@ public class TPlugin_Tests : TGame_Test {
     }
 
     [Fact]
-    public void Info_window_shows_then_hides_after_its_tween() {
+    public void Info_window_shows_then_hides_after_its_tween_and_shows_whole_again_while_hiding() {
         Canvas();
         TInfo_Window.Instance.Show("第一關");
         Frames(20);
@@ -40,10 +40,19 @@ public class TPlugin_Tests : TGame_Test {
         Assert.True(TInfo_Window.Is_Active);
         Frames(5);
         Assert.False(TInfo_Window.Is_Active);
+        TInfo_Window.Instance.Show("第一關");
+        Frames(20);
+        TInfo_Window.Instance.Hide();
+        Frames(5);
+        TInfo_Window.Instance.Show("第二關");
+        Frames(20);
+        Assert.True(TInfo_Window.Is_Active);
+        Assert.Equal(Vector3.one.ToString(), TInfo_Window.Instance.transform.localScale.ToString());
+        Assert.Equal(1f, TScenes.Find<Image>("Info_Text_Image").color.a);
     }
 
     [Fact]
-    public void Toast_queues_a_second_toast_and_shows_it_after_the_first() {
+    public void Toast_queues_a_second_toast_and_shows_it_after_the_first_and_keeps_a_toast_its_own_time() {
         Title();
         int voDone = 0;
         TMessage_Toast.Add_Toast("甲", () => voDone++);
@@ -54,6 +63,11 @@ public class TPlugin_Tests : TGame_Test {
         Assert.Equal(1, voDone);
         Until(() => !TMessage_Toast.Is_Active, "the second toast to end");
         Assert.Equal(2, voDone);
+        TMessage_Toast.Add_Toast("丙", null, 3f);
+        Frames(80);
+        Assert.Equal("丙", Shown("Message_Text"));
+        Frames(20);
+        Assert.False(TMessage_Toast.Is_Active);
     }
 
     [Fact]

@@ -177,7 +177,7 @@ public class TTitle_Tests : TGame_Test {
         Until(() => voRank.text != string.Empty, "the rank line");
         Assert.Contains("Speaker [" + _voice + "] " + voRank.text, Log.ToString());
         Assert.Null(TScenes.Find<Image>("Star2"));
-        Until(() => Shown("Old_Stars_Text") == "5" && TScenes.Find<Button>("Words_Button") == null, "the stars");
+        Until(() => Shown("Old_Stars_Text") == "x5" && TScenes.Find<Button>("Words_Button") == null, "the stars");
         Assert.NotNull(GameObject.Find("Confetti_FX"));
         Assert.True(MusicManager.isPlaying());
         Until(() => TScenes.Find<Button>("Next_Button").interactable, "the buttons");

@@ -27,7 +27,7 @@ public class TFlag_Image : MonoBehaviour {
 						this.FSelf_Image.sprite = _sprite;
 					}
 				}
-				gameObject.SetActive (true);
+				gameObject.SetActive (_sprite != null);
 			}
 		}
 	}

@@ -71,6 +71,8 @@ public class TInfo_Window : MonoBehaviour {
 			gameObject.SetActive (true);
 		} else {
 			LeanTween.cancel (this.FSelf_RectTransform);
+			LeanTween.alpha (this.FSelf_RectTransform, 1.000f, 0.000f);
+			gameObject.transform.localScale = Vector3.one;
 			LeanTween.alphaText (this.Info_Text.rectTransform, 0.000f, 0.000f);
 			LeanTween.alphaText (this.Info_Text.rectTransform, 1.000f, 0.500f);
 		}

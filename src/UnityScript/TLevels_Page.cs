@@ -39,6 +39,7 @@ public class TLevel_Data_Group : MonoBehaviour {
 		this.Self_Image 	= gameObject.GetComponent<Image> ();
 		this.Self_Button = gameObject.GetComponent<Button>();
 		this.Self_Button.onClick.AddListener (() => {
+			if (this.FData == null) return;
 			if (this.FData.Unlocked != 0) {
 				TTitle_Manger.Instance.OnClick_Level_Button(this.FData.Level);
 			}else{

@@ -5,7 +5,7 @@ public class TLeaderBoard_Window : MonoBehaviour {
     private static TLeaderBoard_Window FInstance = null;
     private Button Close_Button;
     private TLeaderBoard_User_Page FLeaderBoard_User_Page;
-    private AudioClip Show_AudioClip;
+    public AudioClip Show_AudioClip;
 
     private System.Action FCancel_callback;
 

@@ -297,7 +297,7 @@ public class TOptions_Window:MonoBehaviour {
 
             Texture2D temp_texture=ClipTexture( result.Image, 128, 128 );
             Vector2 image_size=new Vector2( temp_texture.width, temp_texture.height );
-            image.sprite=Sprite.Create( temp_texture, new Rect( 0, 0, image_size.x, image_size.y ), new Vector2( image_size.x/2, image_size.y/2 ), 100 );
+            image.sprite=Sprite.Create( temp_texture, new Rect( 0, 0, image_size.x, image_size.y ), new Vector2( 0.5f, 0.5f ), 100 );
 
             // 大頭貼
             TClient.Instance.Req_Update_ProFile( TUsers.Instance.Owner.NickName, 0, ProFile_Image.Image_Bytes );

@@ -186,7 +186,7 @@ public class TStar_Score_Window : MonoBehaviour {
 					if (Star_Delay_Time_ary[i] == 0) {
 						THelper.PlaySound (Star_AudioClip);
 						FOld_Stars ++;
-						Old_Stars_Text.text = FOld_Stars.ToString ();
+						Old_Stars_Text.text = "x" + FOld_Stars.ToString ();
 
 					}
 				}

@@ -152,6 +152,7 @@ public class TMessage_Toast : MonoBehaviour
 	private TGameState FGameState = TGameState.None;
 	private float FNext_Delay = 0.0f;
 	private float FDisplay_Time = 0.0f;
+	private float FToast_Time = 5.0f;
 	
 	Action FFinish_callback = null;
 
@@ -182,7 +183,7 @@ public class TMessage_Toast : MonoBehaviour
 					FDisplay_Time = 1.0f;
 					break;
 				case TGameState.Display:
-					Next(TGameState.DisplayOut, 3.0f);
+					Next(TGameState.DisplayOut, Mathf.Max(FToast_Time - 2.0f, 0.0f));
 					break;
 				case TGameState.DisplayOut:
 					FDisplay_Time = 1.0f;
@@ -245,6 +246,7 @@ public class TMessage_Toast : MonoBehaviour
 			return;
 		}
         FFinish_callback = _finish_callback;
+		FToast_Time = _display_time;
 
 		THelper.PauseMusic ();
 
@@ -280,18 +282,18 @@ public class TMessage_Toast : MonoBehaviour
         for (int i = 0; i < FText_ary.Length; i++)
         {
             _color = FText_ary[i].color;
-            _color.a = _t;
+            _color.a = _t * FText_Color_ary[i].a;
             FText_ary[i].color = _color;
         }
         for (int i = 0; i < FImage_ary.Length; i++)
         {
             _color = FImage_ary[i].color;
-            _color.a = _t;
+            _color.a = _t * FImage_Color_ary[i].a;
             FImage_ary[i].color = _color;
         }
 
         _color = FDefault_Color;
-        _color.a = _t;
+        _color.a = _t * FDefault_Color.a;
         FSelf_Image.color = _color;
     }
 }
