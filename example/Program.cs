@@ -55,6 +55,7 @@ public static class Program {
             case "slide":
                 Slider voSlider = TScenes.Find<Slider>(voArg);
                 if (voSlider == null) Console.WriteLine("(no slider " + voArg + ")");
+                else if (vo.Length < 3) Console.WriteLine("(no value for slider " + voArg + ")");
                 else voSlider.value = float.Parse(vo[2], CultureInfo.InvariantCulture);
                 break;
             case "escape":
@@ -64,6 +65,10 @@ public static class Program {
                 AndroidCamera.Picked_File = voArg;
                 break;
             case "wait":
+                if (vo.Length < 2) {
+                    Console.WriteLine("(no seconds to wait)");
+                    break;
+                }
                 for (float t = 0; t < float.Parse(voArg, CultureInfo.InvariantCulture); t += FRAME) {
                     if (!Frame()) return false;
                 }

@@ -111,6 +111,7 @@ public class TTools_Manger : MonoBehaviour {
                                 voBJ = FB_Index[i] += 5;
                             }
                         }
+                        voBZ = voText.Length;
                         for (int j = i + 1; j < 10; j++) {
                             if (FB_Index[j] != -1) {
                                 voBZ = FB_Index[j];
@@ -138,7 +139,9 @@ public class TTools_Manger : MonoBehaviour {
                                         + voB[7] + "\n"
                                         + voB[8]);
             } catch {
-
+                Debug.LogError("Get " + _id + " Error!!!");
+                FGet_List.Remove(_id);
+                yield break;
             }
             Debug.Log("Get " + _id + " OK!!!");
         } else {
