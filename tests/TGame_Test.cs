@@ -79,7 +79,9 @@ public abstract class TGame_Test {
     }
 
     // Levels 1 and 2 (as an uploader of its own), then the title scene logged in as this test's device.
+    // The last test's title scene goes first, so its manager can't take the uploader's replies as its own.
     protected void Title() {
+        Canvas();
         string voDevice = SystemInfo.deviceUniqueIdentifier;
         SystemInfo.deviceUniqueIdentifier = "uploader";
         Login();
