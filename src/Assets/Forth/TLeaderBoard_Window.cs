@@ -19,7 +19,7 @@ public class TLeaderBoard_Window : MonoBehaviour {
                 FInstance = THelper.GetChild_Component<TLeaderBoard_Window>(voParent, "LeaderBoard_Window");
                 if (FInstance == null) {
                     TLeaderBoard_Window voWindow = Resources.Load<TLeaderBoard_Window>("Window/LeaderBoard_Window");
-                    FInstance = GameObject.Instantiate(voWindow) as TLeaderBoard_Window;
+                    FInstance = GameObject.Instantiate(voWindow);
                     FInstance.gameObject.transform.SetParent(voParent.transform);
                     FInstance.gameObject.transform.localScale = Vector3.one;
                     FInstance.name = "LeaderBoard_Window";

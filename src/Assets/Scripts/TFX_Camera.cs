@@ -69,7 +69,7 @@ public class TFX_Camera : MonoBehaviour {
 	}
 	public void Display_Words_OK(Vector3 _vec){
 		for(int i=0;i<this.FX_Words_OK_ary.Length;i++){
-			TFX_Object _obj = (TFX_Object)this.FX_Words_OK_ary [i];
+			TFX_Object _obj = this.FX_Words_OK_ary [i];
 			if(_obj.gameObject.activeSelf){continue;}
 			_obj.Show (_vec, 3.000f);
 			break;
@@ -77,7 +77,7 @@ public class TFX_Camera : MonoBehaviour {
 	}
 	public void Diplay_Fire_Work(Vector3 _vec){
 		for(int i=0;i<this.FX_Firework_ary.Length;i++){
-			TFX_Object _obj = (TFX_Object)this.FX_Firework_ary [i];
+			TFX_Object _obj = this.FX_Firework_ary [i];
 			if(_obj.gameObject.activeSelf){continue;}
 			_obj.Show (_vec, 3.000f);
 			break;
@@ -85,7 +85,7 @@ public class TFX_Camera : MonoBehaviour {
 	}
 	public void Diplay_Aim(Vector3 _vec){
 		for(int i=0;i<this.FX_Aim_ary.Length;i++){
-			TFX_Object _obj = (TFX_Object)this.FX_Aim_ary [i];
+			TFX_Object _obj = this.FX_Aim_ary [i];
 			if(_obj.gameObject.activeSelf){continue;}
 			_obj.Show (_vec, 3.000f);
 			break;

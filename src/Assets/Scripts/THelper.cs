@@ -84,7 +84,7 @@ public class THelper
             return null;
         }
 
-        Component _com = (Component)_obj.GetComponent<T>();
+        Component _com = _obj.GetComponent<T>();
         if (_com == null)
         {
             if (throw_error)
@@ -292,7 +292,7 @@ public class THelper
         if (_child == null)
             return null;
 
-        Component _com = (Component)_child.GetComponent<T>();
+        Component _com = _child.GetComponent<T>();
         if (throw_error && _com == null)
             throw new Exception(_child.name + " Child " + _name + " is null !!!");
 
@@ -801,7 +801,7 @@ public class THelper
         object _value = null;
         try
         {
-            JsonObject _json = (JsonObject)SimpleJson.SimpleJson.DeserializeObject<JsonObject>(text);
+            JsonObject _json = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(text);
             _json.TryGetValue("data", out _value);
         }// Decode Data from JSON
         catch (Exception e)

@@ -150,7 +150,7 @@ public class TLevel_Datas {
 	public TLevel_Data Get_Level_Data(int _level){
 		TLevel_Data _data = null;
 		for (int i = 0; i < this.FList.Count; i++) {
-			_data = (TLevel_Data)this.FList[i];
+			_data = this.FList[i];
 			if (_data.Level == _level) {
 				break;
 			}
@@ -178,7 +178,7 @@ public class TLevel_Datas {
 		int _sum = 0;
 		TLevel_Data _data;
 		for(int i=0;i<this.FList.Count;i++){
-			_data = (TLevel_Data)this.FList[i];
+			_data = this.FList[i];
 			_sum += _data.Star;
 		}
 		return _sum;
@@ -267,7 +267,7 @@ public class TLevel_Datas_CellView : EnhancedScrollerCellView {
 	}
 
 	private bool Is_Selected(){
-		return TLevels_Page.Select_Data == (object)this.FData;
+		return TLevels_Page.Select_Data == this.FData;
 	}
 	
 	//---------------------------------------------

@@ -69,10 +69,8 @@ public class TLevels_Page : MonoBehaviour, IEnhancedScrollerDelegate
         {
             FDatas.Add(new TLevel_Title_CellView_Data());
 
-            TLevel_Data _Level_Data;
             for (int idx = 0; idx < TLevel_Datas.Instance.Total_CC; idx += 4)
             {
-                _Level_Data = TLevel_Datas.Instance.Get_Idx_Data(idx);
                 FDatas.Add(new TLevel_Datas_CellView_Data()
                 {
                     Idx0 = idx,

@@ -61,7 +61,7 @@ public class TProFile_Image : MonoBehaviour {
 		Texture2D result = new Texture2D(targetWidth,targetHeight,TextureFormat.ARGB32,false);
 		for(int i = 0; i < result.height; ++i){
 			for(int j = 0; j < result.width; ++j){
-				Color newColor = source.GetPixelBilinear((float)j/(float)result.width,(float)i/(float)result.height);
+				Color newColor = source.GetPixelBilinear((float)j/result.width,(float)i/result.height);
 				result.SetPixel(j,i,newColor);
 			}
 		}

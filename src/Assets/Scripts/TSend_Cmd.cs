@@ -46,9 +46,7 @@ public class TSend_Cmd : MonoBehaviour {
 
     public string JSON_Server_Url {
         get {
-            string _url = string.Empty;
-            _url = PlayerPrefs.GetString("Server_Url", "https://" + FApp747_Dns + ":15501/");
-            return _url;
+            return PlayerPrefs.GetString("Server_Url", "https://" + FApp747_Dns + ":15501/");
         }
     }
 

@@ -166,7 +166,6 @@ public class TClient
 	public void Add_Url_Sprite(string _url, Sprite _spr)
 	{
 		string 	key = THelper.MD5Hash(_url);
-		Sprite	spr	= Get_Url_Sprite(_url);
 		if (!FUrl_Sprite_Dict.ContainsKey(key))
 		{
 			FUrl_Sprite_Dict.Add(key, _spr);

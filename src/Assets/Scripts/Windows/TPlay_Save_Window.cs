@@ -38,7 +38,7 @@ public class TPlay_Save_Window : MonoBehaviour {
 				FInstance = THelper.GetChild_Component<TPlay_Save_Window>(_objCanvas, "Play_Save_Window", false);
 				if (FInstance == null) {
 					TPlay_Save_Window _prefabs = Resources.Load<TPlay_Save_Window> ("Window/Play_Save_Window");
-					FInstance = (TPlay_Save_Window)Instantiate (_prefabs);
+					FInstance = Instantiate (_prefabs);
 					FInstance.gameObject.transform.SetParent (_objCanvas.transform);
 					FInstance.gameObject.transform.localScale = Vector3.one;
 					FInstance.name = "Play_Save_Window";

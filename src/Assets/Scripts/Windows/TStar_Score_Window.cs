@@ -67,7 +67,7 @@ public class TStar_Score_Window : MonoBehaviour {
 				FInstance = THelper.GetChild_Component<TStar_Score_Window>(_objCanvas, "Star_Score_Window", false);
 				if (FInstance == null) {
 					TStar_Score_Window _prefabs = Resources.Load<TStar_Score_Window> ("Window/Star_Score_Window");
-					FInstance = (TStar_Score_Window)Instantiate (_prefabs);
+					FInstance = Instantiate (_prefabs);
 					FInstance.gameObject.transform.SetParent (_objCanvas.transform);
 					FInstance.gameObject.transform.localScale = Vector3.one;
 					FInstance.name = "Star_Score_Window";
