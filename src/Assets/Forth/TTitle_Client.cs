@@ -281,7 +281,7 @@ public class TTitle_Client {
         }
     }
     public TEventArgs OnRet_Update_Level(string _str) {
-        TRet_Play_Game rsResult = SimpleJson.SimpleJson.DeserializeObject<TRet_Play_Game>(_str);
+        TRet_Update_Level rsResult = SimpleJson.SimpleJson.DeserializeObject<TRet_Update_Level>(_str);
         if (rsResult == null) {
             return null;
         }

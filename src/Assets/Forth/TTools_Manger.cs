@@ -82,43 +82,43 @@ public class TTools_Manger : MonoBehaviour {
                     Directory.CreateDirectory(voFile_Dir);
                 }
 
-                int[] FB_Index = new int[10];
+                int[] voB_Index = new int[10];
                 string[] voB = new string[] { string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
-                FB_Index[0] = voText.IndexOf("\n\t詞目\n");
-                FB_Index[1] = voText.IndexOf("\n\t拼音\n");
-                FB_Index[2] = voText.IndexOf("\n\t\t注音\n");
-                FB_Index[3] = voText.IndexOf("\n\t相似詞\n");
-                FB_Index[4] = voText.IndexOf("\n\t相反詞\n");
-                FB_Index[5] = voText.IndexOf("\n\t出處\n");
-                FB_Index[6] = voText.IndexOf("\n\t釋義\n");
-                FB_Index[7] = voText.IndexOf("\n\t例句\n");
-                FB_Index[8] = voText.IndexOf("\n\t用法\n");
-                FB_Index[9] = voText.IndexOf("\n萌典");
-                int voBJ = 0;
-                int voBZ = 0;
+                voB_Index[0] = voText.IndexOf("\n\t詞目\n");
+                voB_Index[1] = voText.IndexOf("\n\t拼音\n");
+                voB_Index[2] = voText.IndexOf("\n\t\t注音\n");
+                voB_Index[3] = voText.IndexOf("\n\t相似詞\n");
+                voB_Index[4] = voText.IndexOf("\n\t相反詞\n");
+                voB_Index[5] = voText.IndexOf("\n\t出處\n");
+                voB_Index[6] = voText.IndexOf("\n\t釋義\n");
+                voB_Index[7] = voText.IndexOf("\n\t例句\n");
+                voB_Index[8] = voText.IndexOf("\n\t用法\n");
+                voB_Index[9] = voText.IndexOf("\n萌典");
+                int voBegin = 0;
+                int voEnd = 0;
                 for (int i = 0; i < 9; i++) {
-                    if (FB_Index[i] != -1) {
+                    if (voB_Index[i] != -1) {
                         if (i==2) {
-                            if (FB_Index[i] != -1) {
-                                voBJ = FB_Index[i] += 6;
+                            if (voB_Index[i] != -1) {
+                                voBegin = voB_Index[i] += 6;
                             }
                         } else if (i == 3 || i == 4) {
-                            if (FB_Index[i] != -1) {
-                                voBJ = FB_Index[i] += 6;
+                            if (voB_Index[i] != -1) {
+                                voBegin = voB_Index[i] += 6;
                             }
                         } else {
-                            if (FB_Index[i] != -1) {
-                                voBJ = FB_Index[i] += 5;
+                            if (voB_Index[i] != -1) {
+                                voBegin = voB_Index[i] += 5;
                             }
                         }
-                        voBZ = voText.Length;
+                        voEnd = voText.Length;
                         for (int j = i + 1; j < 10; j++) {
-                            if (FB_Index[j] != -1) {
-                                voBZ = FB_Index[j];
+                            if (voB_Index[j] != -1) {
+                                voEnd = voB_Index[j];
                                 break;
                             }
                         }
-                        voB[i] = voText.Substring(voBJ, voBZ - voBJ);
+                        voB[i] = voText.Substring(voBegin, voEnd - voBegin);
                     }
                 }
                 for (int i = 0; i < 9; i++) {

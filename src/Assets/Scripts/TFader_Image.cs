@@ -32,11 +32,11 @@ public class TFader_Image : MonoBehaviour {
 	public AudioClip FaderIn_AudioClip;
 	public AudioClip FaderOut_AudioClip;
 
-	private bool FBuys_Flag = false;
+	private bool FBusy_Flag = false;
 	private Image FSelf_Image;
 	private Color FDefault_Color;
 
-	public bool IsBusy {get{return this.FBuys_Flag;}}
+	public bool IsBusy {get{return this.FBusy_Flag;}}
 	
 	// Use this for initialization
 	void Awake () {
@@ -110,7 +110,7 @@ public class TFader_Image : MonoBehaviour {
 		}));
 	}
 	public IEnumerator OnCoroutine_FaderIn(float _time, System.Action _callback){
-		this.FBuys_Flag = true;
+		this.FBusy_Flag = true;
 		float _t0 = Time.realtimeSinceStartup;
 		while (true) {
 			float _t = Time.realtimeSinceStartup - _t0;
@@ -124,7 +124,7 @@ public class TFader_Image : MonoBehaviour {
 			if (_t == _time){break;}
 			yield return new WaitForEndOfFrame ();
 		}
-		this.FBuys_Flag = false;
+		this.FBusy_Flag = false;
 		_callback ();
 	}
 	//--------------------------------------------------
@@ -140,7 +140,7 @@ public class TFader_Image : MonoBehaviour {
 		StartCoroutine (this.OnCoroutine_Shake_Red (_time));
 	}
 	public IEnumerator OnCoroutine_Shake_Red(float _time){
-		this.FBuys_Flag = true;
+		this.FBusy_Flag = true;
 		float _t0 = Time.realtimeSinceStartup;
 		while (true) {
 			float _t = Time.realtimeSinceStartup - _t0;
@@ -152,7 +152,7 @@ public class TFader_Image : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 		}
 		gameObject.SetActive (false);
-		this.FBuys_Flag = false;
+		this.FBusy_Flag = false;
 	}
 	//--------------------------------------------------
 	public void FaderOut(float _time, System.Action _callback=null){
@@ -170,7 +170,7 @@ public class TFader_Image : MonoBehaviour {
 		}));
 	}
 	public IEnumerator OnCoroutine_FaderOut(float _time, System.Action _callback){
-		this.FBuys_Flag = true;
+		this.FBusy_Flag = true;
 		float _t0 = Time.realtimeSinceStartup;
 		while (true) {
 			float _t = Time.realtimeSinceStartup - _t0;
@@ -183,7 +183,7 @@ public class TFader_Image : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 		}
 		gameObject.SetActive (false);
-		this.FBuys_Flag = false;
+		this.FBusy_Flag = false;
 		_callback ();
 	}
 }

@@ -8,7 +8,7 @@ public class TSend_Cmd : MonoBehaviour {
     private const string FApp747_Dns = "app-server.example";
 
     private static GameObject Send_Cmd_GameObject = null;
-    private static TSend_Cmd Send_Cmd_Componen = null;
+    private static TSend_Cmd Send_Cmd_Component = null;
 
     public static string Session_Id = string.Empty;
 
@@ -19,10 +19,10 @@ public class TSend_Cmd : MonoBehaviour {
             Send_Cmd_GameObject = new GameObject();
             Send_Cmd_GameObject.name = "Send_Cmd";
             Send_Cmd_GameObject.AddComponent<TSend_Cmd>();
-            Send_Cmd_Componen = Send_Cmd_GameObject.GetComponent<TSend_Cmd>();
+            Send_Cmd_Component = Send_Cmd_GameObject.GetComponent<TSend_Cmd>();
             DontDestroyOnLoad(Send_Cmd_GameObject);
         }
-        Send_Cmd_Componen.Send_Cmd_Func(_cmd, image_bytes);
+        Send_Cmd_Component.Send_Cmd_Func(_cmd, image_bytes);
     }
 
     public static bool Is_Login() {
@@ -63,10 +63,10 @@ public class TSend_Cmd : MonoBehaviour {
             postForm.AddBinaryData("ImageData", image_bytes, "ImageData", @"application/octet-stream");
         }
 
-        WWW WWW = new WWW(JSON_Server_Url, postForm);
-        yield return WWW;
+        WWW www = new WWW(JSON_Server_Url, postForm);
+        yield return www;
         TEventArgs _evn = null;
-        if ((WWW.error != null) || (!OnRcv_Cmd(WWW.bytes))) {
+        if ((www.error != null) || (!OnRcv_Cmd(www.bytes))) {
             //url無法連路.
             _evn = new TEventArgs(TEventArgs.IDs.Ret_Disconnect);
             TEventArgs.EventQueue.Enqueue(_evn);

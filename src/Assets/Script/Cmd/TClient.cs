@@ -248,13 +248,13 @@ public class TClient
 
 	public TEventArgs OnRet_User_Data(string _str)
 	{
-		TRet_User_Data	login	= SimpleJson.SimpleJson.DeserializeObject<TRet_User_Data>(_str);
-		if (login == null)
+		TRet_User_Data	ret	= SimpleJson.SimpleJson.DeserializeObject<TRet_User_Data>(_str);
+		if (ret == null)
 		{
 			return null;
 		}
 
-		TUser	user	= TUsers.Instance.Decode_Data(login.User_Data);
+		TUser	user	= TUsers.Instance.Decode_Data(ret.User_Data);
 		if (user != null)
 		{
 			TEventArgs	e = new TEventArgs(TEventArgs.IDs.Ret_User_Data);

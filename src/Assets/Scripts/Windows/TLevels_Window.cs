@@ -25,13 +25,13 @@ public class TLevels_Window : MonoBehaviour
         {
             if (FInstance == null)
             {
-                GameObject _g = THelper.Get_GameObject("Canvas");
-                FInstance = THelper.GetChild_Component<TLevels_Window>(_g, "Levels_Window");
+                GameObject _canvas = THelper.Get_GameObject("Canvas");
+                FInstance = THelper.GetChild_Component<TLevels_Window>(_canvas, "Levels_Window");
                 if (FInstance == null)
                 {
-                    TLevels_Window _data = Resources.Load<TLevels_Window>("Window/TLevels_Window");
-                    FInstance = Instantiate(_data);
-                    FInstance.gameObject.transform.SetParent(_g.transform);
+                    TLevels_Window _prefab = Resources.Load<TLevels_Window>("Window/TLevels_Window");
+                    FInstance = Instantiate(_prefab);
+                    FInstance.gameObject.transform.SetParent(_canvas.transform);
                     FInstance.gameObject.transform.localScale = Vector3.one;
                     FInstance.name = "TLevels_Window";
                 }
@@ -56,8 +56,8 @@ public class TLevels_Window : MonoBehaviour
     {
         if (FInstance == null)
         {
-            GameObject _g = THelper.Get_GameObject("Canvas");
-            FInstance = THelper.GetChild_Component<TLevels_Window>(_g, "Levels_Window");
+            GameObject _canvas = THelper.Get_GameObject("Canvas");
+            FInstance = THelper.GetChild_Component<TLevels_Window>(_canvas, "Levels_Window");
             if (FInstance == null) return;
         }
         FInstance.gameObject.SetActive(false);

@@ -40,13 +40,13 @@ public class TMessage_Toast : MonoBehaviour
 		{
 			if (FInstance == null)
 			{
-				GameObject _g = THelper.Get_GameObject("Canvas");
-				FInstance = THelper.GetChild_Component<TMessage_Toast>(_g, "Message_Toast");
+				GameObject _canvas = THelper.Get_GameObject("Canvas");
+				FInstance = THelper.GetChild_Component<TMessage_Toast>(_canvas, "Message_Toast");
 				if (FInstance == null)
 				{
-					TMessage_Toast _data = Resources.Load<TMessage_Toast>("Window/Message_Toast");
-					FInstance = Instantiate(_data);
-					FInstance.gameObject.transform.SetParent(_g.transform);
+					TMessage_Toast _prefab = Resources.Load<TMessage_Toast>("Window/Message_Toast");
+					FInstance = Instantiate(_prefab);
+					FInstance.gameObject.transform.SetParent(_canvas.transform);
 					FInstance.gameObject.transform.localScale = Vector3.one;
 					FInstance.gameObject.SetActive(false);
 					FInstance.name = "Message_Toast";
@@ -72,8 +72,8 @@ public class TMessage_Toast : MonoBehaviour
 	{
 		if (FInstance == null)
 		{
-			GameObject _g = THelper.Get_GameObject("Canvas");
-			FInstance = THelper.GetChild_Component<TMessage_Toast>(_g, "Message_Toast");
+			GameObject _canvas = THelper.Get_GameObject("Canvas");
+			FInstance = THelper.GetChild_Component<TMessage_Toast>(_canvas, "Message_Toast");
 			if (FInstance == null) return;
 		}
 		FInstance.gameObject.SetActive(false);
