@@ -186,13 +186,13 @@ public class TOptions_Window:MonoBehaviour {
             NickName_InputField.text=owner.NickName;
             NickName_InputField.interactable=true;
             switch(TClient.Instance.Binding_Account) {
-                case "GooglePlayer":
+                case TClient.GOOGLEPLAYER:
                     Binding_Text.text="Google";
                     break;
-                case "FacebookPlayer":
+                case TClient.FACEBOOKPLAYER:
                     Binding_Text.text="FaceBook";
                     break;
-                case "ApplePlayer":
+                case TClient.APPLEPLAYER:
                     Binding_Text.text="Apple";
                     break;
                 default:

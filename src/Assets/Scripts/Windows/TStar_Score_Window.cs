@@ -169,7 +169,7 @@ public class TStar_Score_Window : MonoBehaviour {
 			float 		_t;
 			bool _finish = true;
 			
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < Star_Image_ary.Length; i++) {
 				if (!Star_Image_ary [i].gameObject.activeSelf)
 					continue;
 				
