@@ -1,4 +1,4 @@
-// Issue 5: the menu texts (TText_Datas) and the save file (TGameData) through IniFile.
+// The menu texts (TText_Datas) and the save file (TGameData) through IniFile.
 using System.IO;
 using UnityEngine;
 using Xunit;

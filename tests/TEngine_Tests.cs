@@ -1,4 +1,4 @@
-// Issue 2: the game's scripts on the engine stand-in and the window prefabs.
+// The game's scripts on the engine stand-in and the window prefabs.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 3: the jobs that stand on the plug-ins' stand-ins and SimpleJson, through the game's scripts.
+// The jobs that stand on the plug-ins' stand-ins and SimpleJson, through the game's scripts.
 using System.IO;
 using System.Linq;
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// Issue 4: each exchange through TClient / TTitle_Client and TSend_Cmd over HTTP to the server stand-in.
+// Each exchange through TClient / TTitle_Client and TSend_Cmd over HTTP to the server stand-in.
 using System.IO;
 using System.Linq;
 using System.Net.Http;

@@ -1,4 +1,4 @@
-// Issue 7: the title screen from the program's start (the example's scene, the server stand-in), and the
+// The title screen from the program's start (the example's scene, the server stand-in), and the
 // windows that the game part opens, through their Show.
 using System.Linq;
 using UnityEngine;

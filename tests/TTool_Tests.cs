@@ -1,4 +1,4 @@
-// Issue 6: the two tools, through the scenes the example builds.
+// The two tools, through the scenes the example builds.
 using System.IO;
 using UnityEngine;
 using Xunit;
