@@ -18,12 +18,12 @@ public class TFlag_Image : MonoBehaviour {
 			}
 			if (this.FSelf_Image) {
 				Sprite _sprite;
-				if (Flags_Sprite_List.TryGetValue (this.FCountry_Code, out _sprite)) {
+				if (Flags_Sprite_Dict.TryGetValue (this.FCountry_Code, out _sprite)) {
 					this.FSelf_Image.sprite = _sprite;
 				} else {
 					_sprite = Resources.Load<Sprite> ("flags/" + this.FCountry_Code.ToLower ());
 					if (_sprite != null) {
-						Flags_Sprite_List.Add (this.FCountry_Code, _sprite);
+						Flags_Sprite_Dict.Add (this.FCountry_Code, _sprite);
 						this.FSelf_Image.sprite = _sprite;
 					}
 				}
@@ -46,7 +46,7 @@ public class TFlag_Image : MonoBehaviour {
 		
 	}
 
-	static private Dictionary<string, Sprite> Flags_Sprite_List = new Dictionary<string, Sprite>();
+	static private Dictionary<string, Sprite> Flags_Sprite_Dict = new Dictionary<string, Sprite>();
 	public void Hiden(){
 		this.gameObject.SetActive (false);
 	}
