@@ -50,6 +50,10 @@ public class TTitle_Tests : TGame_Test {
     [Fact]
     public void Leaderboard_fetches_its_rows_marks_the_pressed_one_and_closes() {
         Title();
+        Click("Rank_Button");
+        Until(() => TScenes.Screen().Count(s => s.StartsWith("NickName_Text")) == TLeaderBoard_Datas.Instance.Total_CC && TLeaderBoard_Window.Is_Active, "every other player's row");
+        Player.Press(KeyCode.Escape);
+        Until(() => !TLeaderBoard_Window.Is_Active && !TFader_Image.Is_Active, "the leaderboard to close");
         Wait_Event(TEventArgs.IDs.Ret_Update_LeaderBoard, () => TTitle_Client.Instance.Req_Update_LeaderBoard(1, 3, 0.25f));
         Click("Rank_Button");
         Until(() => TScenes.Screen().Count(s => s.StartsWith("NickName_Text")) == TLeaderBoard_Datas.Instance.Total_CC + 1, "every row");

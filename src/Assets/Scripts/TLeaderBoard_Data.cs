@@ -39,6 +39,7 @@ public class TLeaderBoard_Datas {
         set {
             FTotal_CC = value;
             FDict.Clear();
+            TLeaderBoard_Window.Clear();
         }
     }
     public TLeaderBoard_Data Get_By_Idx(int _idx) {
